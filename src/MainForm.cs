@@ -463,7 +463,9 @@ namespace wfintegrationFramework
                             dgvcheckcol.Resizable = DataGridViewTriState.True;
                             dgvcheckcol.SortMode = DataGridViewColumnSortMode.Automatic;
                             dgvcheckcol.DataPropertyName = model.ChannelColumnList[i].Name;
-                            dgvcheckcol.FlatStyle = FlatStyle.Popup;
+                            // Mono's check cell refuses Popup, so there it keeps its default style.
+                            if (Type.GetType("Mono.Runtime") == null)
+                                dgvcheckcol.FlatStyle = FlatStyle.Popup;
                             dgvChannel.Columns.Add(dgvcheckcol);
                             break;
                         case ColumnType.text:
@@ -827,6 +829,11 @@ namespace wfintegrationFramework
         {
             SaveData();
             this.Text = modelstring + "        " + path;
+        }
+
+        private void exitToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Close();
         }
 
         private void btnPrint_Click(object sender, EventArgs e)
@@ -1924,11 +1931,14 @@ namespace wfintegrationFramework
 
             // The layout is rebuilt from the XML stored in the file, not from model.xml on disk,
             // so the table columns match the saved data. The "cur" change is not written back to
-            // disk.
+            // disk. CellEnter is detached during the rebuild, as in modelChangeClick.
+            dgvChannel.CellEnter -= dgvChannel_CellEnter;
             modelConfig();
             langurageConfig();
+            dgvChannel.CellEnter += dgvChannel_CellEnter;
 
             chdt = ConvertHelp.StringToDataTable(modelstr[3]);
+            chdt.RowChanged += Chdt_RowChanged;
             for (int i = 0; i < chdt.Rows.Count; i++)
             {
                 for (int j = 0; j < chdt.Columns.Count; j++)
@@ -2015,7 +2025,7 @@ namespace wfintegrationFramework
         {
             string data = "";
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Title = "Open";
+            openFileDialog.Title = msg.Open;
             openFileDialog.Filter = "Dat|*.dat";
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
@@ -2029,7 +2039,7 @@ namespace wfintegrationFramework
                 }
                 else
                 {
-                    MessageBox.Show("Read Fail,Please Select the correct file");
+                    MessageBox.Show(msg.Openfailed);
                 }
             }
         }
@@ -2039,7 +2049,7 @@ namespace wfintegrationFramework
         {
             SaveFileDialog myFileDialog = new SaveFileDialog();
             myFileDialog.AddExtension = true;
-            myFileDialog.Title = "Save As";
+            myFileDialog.Title = msg.Savetitle;
             myFileDialog.Filter = "Dat|*.dat";
             if (myFileDialog.ShowDialog() == DialogResult.OK)
             {
@@ -2047,11 +2057,11 @@ namespace wfintegrationFramework
                 {
                     // path and the title change only when WriteDat reports success.
                     path = myFileDialog.FileName;
-                    MessageBox.Show("Save Success !");
+                    MessageBox.Show(msg.Savesuccess);
                 }
                 else
                 {
-                    MessageBox.Show("Save Filed !");
+                    MessageBox.Show(msg.Savefiled);
                 }
             }
         }
@@ -2077,6 +2087,11 @@ namespace wfintegrationFramework
             {
                 EditingControl.KeyPress -= txtName_KeyPress;
             }
+            // rx and tx cells take only digits, backspace and one '.' while they are edited.
+            e.Control.KeyPress -= cmbRxFreq_KeyPress;
+            string colname = dgvChannel.Columns[dgvChannel.CurrentCell.ColumnIndex].Name;
+            if (colname == "rxfreq" || colname == "txfreq")
+                e.Control.KeyPress += cmbRxFreq_KeyPress;
         }
         private void txtName_KeyPress(object sender, KeyPressEventArgs e)
         {

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using wfintegrationFramework;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs a test on one UI thread against MainForm as Program creates it, started in a fresh folder
+/// that holds copies of model.xml and language.xml, and reaches its private members.
+/// </summary>
+static class Ui
+{
+    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+    public static void Run(Action<MainForm> body)
+    {
+        Exception error = null;
+        Thread thread = new Thread(() =>
+        {
+            try
+            {
+                string dir = Path.Combine(Path.GetTempPath(), "wfi-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dir);
+                foreach (string f in new[] { "model.xml", "language.xml" })
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f), Path.Combine(dir, f));
+                Environment.CurrentDirectory = dir;
+                using (MainForm form = new MainForm())
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    body(form);
+                    form.Close();
+                }
+            }
+            catch (Exception e) { error = e; }
+        });
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start();
+        thread.Join();
+        if (error != null) ExceptionDispatchInfo.Capture(error is TargetInvocationException ? error.InnerException : error).Throw();
+    }
+
+    public static object Call(object o, string name, params object[] args)
+    {
+        return o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+    }
+
+    public static T Get<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, All).GetValue(o);
+    }
+
+    /// <summary>
+    /// Runs action, then pumps messages until done holds, while each modal window it opens is
+    /// answered: a file dialog takes the next of files, a message box is closed. Returns the
+    /// texts of the message boxes.
+    /// </summary>
+    public static List<string> Answer(Action action, Func<bool> done, params string[] files)
+    {
+        List<string> shown = new List<string>();
+        int next = 0;
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (f is MainForm || !f.Visible) continue;
+                FieldInfo text = f.GetType().GetField("msgbox_text", All);
+                if (text != null)
+                {
+                    shown.Add((string)text.GetValue(f));
+                    f.Close();
+                }
+                else
+                {
+                    shown.Add(f.Text);
+                    Controls(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = files[next++];
+                    ((Button)f.AcceptButton).PerformClick();
+                }
+            }
+        };
+        timer.Start();
+        action();
+        DateTime end = DateTime.Now.AddSeconds(20);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            Thread.Sleep(10);
+        }
+        timer.Stop();
+        return shown;
+    }
+
+    public static List<string> Answer(Action action, params string[] files)
+    {
+        return Answer(action, () => true, files);
+    }
+
+    static IEnumerable<Control> Controls(Control c)
+    {
+        return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
+    }
+}
