@@ -1878,7 +1878,7 @@ namespace wfintegrationFramework
         {
             CancellationTokenSource tokenSource = new CancellationTokenSource();
 
-            if (await handShakeAsync())
+            if (await handShakeAsync() && await modelReadAsync())
             {
                 if (await readChannelAsync())
                 {
@@ -1904,7 +1904,7 @@ namespace wfintegrationFramework
         {
             CancellationTokenSource tokenSource = new CancellationTokenSource();
 
-            if (await handShakeAsync())
+            if (await handShakeAsync() && await modelWriteAsync())
             {
                 if (await writeChannelAsync())
                 {

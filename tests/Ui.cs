@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,31 +19,46 @@ static class Ui
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-    public static void Run(Action<MainForm> body)
+    // Mono posts async continuations through the first UI thread, so every test runs on this one.
+    static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+    static Ui()
     {
-        Exception error = null;
-        Thread thread = new Thread(() =>
-        {
-            try
-            {
-                string dir = Path.Combine(Path.GetTempPath(), "wfi-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                foreach (string f in new[] { "model.xml", "language.xml" })
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f), Path.Combine(dir, f));
-                Environment.CurrentDirectory = dir;
-                using (MainForm form = new MainForm())
-                {
-                    form.Show();
-                    Application.DoEvents();
-                    body(form);
-                    form.Close();
-                }
-            }
-            catch (Exception e) { error = e; }
-        });
+        Thread thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start();
-        thread.Join();
+    }
+
+    public static void Run(Action<MainForm> body, Action<string> prepare = null)
+    {
+        Exception error = null;
+        using (ManualResetEventSlim done = new ManualResetEventSlim())
+        {
+            work.Add(() =>
+            {
+                try
+                {
+                    string dir = Path.Combine(Path.GetTempPath(), "wfi-" + Guid.NewGuid().ToString("N"));
+                    Directory.CreateDirectory(dir);
+                    foreach (string f in new[] { "model.xml", "language.xml" })
+                        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f), Path.Combine(dir, f));
+                    Environment.CurrentDirectory = dir;
+                    prepare?.Invoke(dir);
+                    // Each test starts as a fresh program, with no port chosen yet.
+                    MainForm.port.ComName = null;
+                    using (MainForm form = new MainForm())
+                    {
+                        form.Show();
+                        Application.DoEvents();
+                        body(form);
+                        form.Close();
+                    }
+                }
+                catch (Exception e) { error = e; }
+                done.Set();
+            });
+            done.Wait();
+        }
         if (error != null) ExceptionDispatchInfo.Capture(error is TargetInvocationException ? error.InnerException : error).Throw();
     }
 
@@ -87,14 +103,22 @@ static class Ui
         };
         timer.Start();
         action();
-        DateTime end = DateTime.Now.AddSeconds(20);
+        Pump(done, 20);
+        timer.Stop();
+        return shown;
+    }
+
+    /// <summary>
+    /// Pumps messages until done holds or the seconds have passed.
+    /// </summary>
+    public static void Pump(Func<bool> done, double seconds)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
         while (!done() && DateTime.Now < end)
         {
             Application.DoEvents();
             Thread.Sleep(10);
         }
-        timer.Stop();
-        return shown;
     }
 
     public static List<string> Answer(Action action, params string[] files)

@@ -70,6 +70,9 @@ namespace wfintegrationFramework.Class
                 issingle = mode.linesingle == 0 ? false : true;
 
                 sp.Open();
+                // Mono never raises DataReceived, so there the open port is polled instead.
+                if (Type.GetType("Mono.Runtime") != null)
+                    _ = Task.Run(async () => { while (sp.IsOpen) { if (sp.BytesToRead > 0) serialPort_DataReceived(sp, null); await Task.Delay(5); } });
                 // Returns at this await because the method is async void; callers cannot wait for
                 // the delay or see errors from Open.
                 await Task.Delay(100);
@@ -293,6 +296,8 @@ namespace wfintegrationFramework.Class
                     strings[index] = sValue;
                     index++;
                 }
+                // Mono reads its registry files again only once every open key is closed.
+                keyCom.Close();
             }
             else
             {

@@ -1,0 +1,150 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using wfintegrationFramework;
+using wfintegrationFramework.Class;
+using Xunit;
+
+/// <summary>
+/// Starts stubs/radio.py as a model on a fresh pseudo-terminal, and stops it again.
+/// </summary>
+sealed class Radio : IDisposable
+{
+    readonly Process process;
+    public readonly string Port;
+
+    public Radio(string model, string modelXml)
+    {
+        string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/radio.py");
+        process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + model + " \"" + modelXml + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        Port = process.StandardOutput.ReadLine();
+    }
+
+    public void Dispose()
+    {
+        Process.Start("kill", "-TERM " + process.Id).WaitForExit();
+        process.WaitForExit();
+    }
+}
+
+public class RadioTests
+{
+    static DataTable Channels(MainForm f) => Ui.Get<DataTable>(f, "chdt");
+    static Control Param(MainForm f, string name) => Ui.Get<TabPage>(f, "tbgParam").Controls[name];
+
+    /// <summary>
+    /// Clicks Read or Write and answers its closing message. A port is closed a second after a
+    /// session ends, so the next one waits for that.
+    /// </summary>
+    static string Session(MainForm f, string button)
+    {
+        Button b = Ui.Get<Button>(f, button);
+        string shown = string.Join("|", Ui.Answer(() => b.PerformClick(), () => b.Enabled));
+        Ui.Pump(() => false, 1.2);
+        return shown;
+    }
+
+    static void Run(string radioModel, Action<MainForm> body, Action<XElement> change = null)
+    {
+        Radio radio = null;
+        try
+        {
+            Ui.Run(body, dir =>
+            {
+                string file = Path.Combine(dir, "model.xml");
+                XElement xml = XElement.Load(file);
+                change?.Invoke(xml);
+                xml.Save(file);
+                radio = new Radio(radioModel, file);
+            });
+        }
+        finally
+        {
+            radio?.Dispose();
+        }
+    }
+
+    [Fact]
+    public void WriteThenReadGivesChannelsAndParametersBack()
+    {
+        Run("AD-30-U", f =>
+        {
+            Assert.StartsWith("/dev/pts/", Ui.Get<ToolStripDropDownButton>(f, "cmbCom").Text);
+            DataTable dt = Channels(f);
+            dt.Rows[30]["rxfreq"] = "462.6";
+            dt.Rows[30]["name"] = "HOME";
+            dt.Rows[30]["ctcdec"] = "T88.5";
+            dt.Rows[30]["band"] = "Narrow";
+            dt.Rows[30]["scan"] = "true";
+            ((ComboBox)Param(f, "squelch")).SelectedIndex = 7;
+            ((CheckBox)Param(f, "beep")).Checked = false;
+            Assert.Equal("Write complete", Session(f, "btnWrite"));
+
+            Ui.Get<Button>(f, "btnNew").PerformClick();
+            ((ComboBox)Param(f, "squelch")).SelectedIndex = 1;
+            ((CheckBox)Param(f, "beep")).Checked = true;
+            Assert.Equal("Read complete", Session(f, "btnRead"));
+            Assert.Equal(new object[] { "31", "HOME", "462.60000", "462.60000", "T88.5", "OFF", "High", "Narrow", "true" }, dt.Rows[30].ItemArray);
+            Assert.Equal("467.72500", dt.Rows[29]["txfreq"]);
+            Assert.Equal(DBNull.Value, dt.Rows[31]["rxfreq"]);
+            Assert.Equal("7", Param(f, "squelch").Text);
+            Assert.False(((CheckBox)Param(f, "beep")).Checked);
+        });
+    }
+
+    static void ChooseModel(MainForm f, string model)
+    {
+        foreach (ToolStripItem item in Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems)
+            if (item.Text == model) { item.PerformClick(); return; }
+    }
+
+    [Fact]
+    public void ReadSwitchesToTheRadiosModelAndWriteRefusesAnother()
+    {
+        // A switch on read keeps the port as it was opened, so here both models share the cable.
+        Run("AD-30-V", f =>
+        {
+            ChooseModel(f, "AD-30-V");
+            Assert.Equal("Write complete", Session(f, "btnWrite"));
+            ChooseModel(f, "AD-30-U");
+            Assert.Equal("The radio is another model", Session(f, "btnWrite"));
+
+            Assert.Equal("Read complete", Session(f, "btnRead"));
+            Assert.Equal("AD-30-V", XElement.Load("model.xml").Element("cur").Value);
+            Assert.Equal("AD-30-V", Ui.Get<Model>(f, "model").name);
+            Assert.Equal(System.Drawing.Color.DarkGray, Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems[0].BackColor);
+            Assert.Equal("151.82000", Channels(f).Rows[0]["rxfreq"]);
+            Assert.Equal(136m, ChannelColumnClass.minfreq);
+        }, xml => xml.Element("AD-30-V").Element("cominfo").Element("linesingle").Value = "1");
+    }
+
+    [Fact]
+    public void WithoutARadioReadAndWriteAskToCheckThePort()
+    {
+        Ui.Run(f =>
+        {
+            Assert.Equal("Please check the COM port", Session(f, "btnRead"));
+            Assert.Equal("Please check the COM port", Session(f, "btnWrite"));
+        });
+    }
+
+    [Fact]
+    public void PortOnATwoWireLineAnswersAndTimesOutWithoutAReply()
+    {
+        using (Radio radio = new Radio("AD-30-V", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "model.xml")))
+        {
+            PortCommunication port = new PortCommunication { ComName = radio.Port };
+            port.openPort(new Model { raudrate = 9600, linesingle = 0 });
+            Assert.True(port.sendReceiveByte(new byte[] { 0x50, 0x52, 0x4F, 0x47 }, new byte[] { 0x06 }, new CancellationTokenSource(1000).Token).Result);
+            Assert.Equal(new byte[] { 0x08, 0x09, 0x03, 0x01 }, port.ReciveMsg(new byte[] { 0x55, 0x01, 0x00, 0x00 }, 4, new CancellationTokenSource(1000).Token).Result);
+            // The radio leaves programming mode on exitconn and answers nothing.
+            Assert.False(port.sendReceiveByte(new byte[] { 0x45 }, 0x06, new CancellationTokenSource(300).Token).Result);
+            port.closePort();
+            Thread.Sleep(1200);
+        }
+    }
+}
