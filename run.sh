@@ -4,7 +4,7 @@
 #                           radio (stubs/radio.py) as MODEL, the current model when none is given
 set -e
 cd "$(dirname "$0")"
-pkgs="mono-complete xvfb xauth gcc libc6-dev python3"
+pkgs="mono-complete xvfb xauth gcc libc6-dev python3 cups printer-driver-cups-pdf poppler-utils"
 if ! dpkg -s $pkgs >/dev/null 2>&1; then
     apt-get update -q
     DEBIAN_FRONTEND=noninteractive apt-get install -y -q $pkgs
@@ -15,6 +15,13 @@ stubs=$PWD/stubs
 mkdir -p stubs/bin
 gcc -shared -fPIC -o stubs/bin/ptyline.so stubs/ptyline.c -ldl
 export LD_PRELOAD=$stubs/bin/ptyline.so MONO_REGISTRY_PATH=$stubs/bin/registry
+# The printer: CUPS with the cups-pdf printer, which writes each job as a PDF under ~/PDF.
+pgrep -x cupsd >/dev/null || cupsd
+until lpstat -r >/dev/null 2>&1; do sleep 0.2; done
+if ! lpstat -d 2>/dev/null | grep -q "system default destination:"; then
+    lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
+    lpadmin -d PDF
+fi
 case "$1" in
     test)
         xvfb-run -a dotnet test wfintegrationFramework.slnx

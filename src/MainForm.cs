@@ -2069,7 +2069,35 @@ namespace wfintegrationFramework
         //文本打印
         private void PrintData()
         {
-
+            // Each page draws the column headers, then one line per channel with its cells under
+            // the headers, until the page is full; the rest go on the next page.
+            PrintDocument printDocument = new PrintDocument();
+            int row = 0;
+            printDocument.PrintPage += (sender, e) =>
+            {
+                float lineHeight = dgvChannel.Font.GetHeight(e.Graphics) + 4;
+                // Mono's printer graphics place text in points (1/72 inch) rather than in the page's
+                // 1/100 inch.
+                float k = Type.GetType("Mono.Runtime") == null ? 1 : 0.72f;
+                float y = e.MarginBounds.Top;
+                bool header = true;
+                while (header || (row < dgvChannel.Rows.Count && y + lineHeight <= e.MarginBounds.Bottom))
+                {
+                    float x = e.MarginBounds.Left;
+                    foreach (DataGridViewColumn col in dgvChannel.Columns)
+                    {
+                        string text = header ? col.HeaderText : Convert.ToString(dgvChannel.Rows[row].Cells[col.Index].Value);
+                        e.Graphics.DrawString(text, dgvChannel.Font, Brushes.Black, x * k, y * k);
+                        x += col.Width;
+                    }
+                    if (!header)
+                        row++;
+                    header = false;
+                    y += lineHeight;
+                }
+                e.HasMorePages = row < dgvChannel.Rows.Count;
+            };
+            printDocument.Print();
         }
         #endregion
         DataGridViewTextBoxEditingControl EditingControl = new DataGridViewTextBoxEditingControl();
