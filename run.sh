@@ -16,8 +16,8 @@ mkdir -p stubs/bin
 gcc -shared -fPIC -o stubs/bin/ptyline.so stubs/ptyline.c -ldl
 export LD_PRELOAD=$stubs/bin/ptyline.so MONO_REGISTRY_PATH=$stubs/bin/registry
 # The printer: CUPS with the cups-pdf printer, which writes each job as a PDF under ~/PDF.
-pgrep -x cupsd >/dev/null || cupsd
-until lpstat -r >/dev/null 2>&1; do sleep 0.2; done
+lpstat -r | grep -qx "scheduler is running" || cupsd
+until lpstat -r | grep -qx "scheduler is running"; do sleep 0.2; done
 if ! lpstat -d 2>/dev/null | grep -q "system default destination:"; then
     lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
     lpadmin -d PDF
