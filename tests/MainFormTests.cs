@@ -132,15 +132,20 @@ public class MainFormTests
         return e;
     }
 
+    static TextBox Edit(MainForm f, int row, string column)
+    {
+        DataGridView grid = Grid(f);
+        grid.CurrentCell = grid.Rows[row].Cells[column];
+        grid.BeginEdit(false);
+        return (TextBox)grid.EditingControl;
+    }
+
     [Fact]
     public void NameEditorTakesEightUpperCaseLettersDigitsAndSpaces()
     {
         Ui.Run(f =>
         {
-            DataGridView grid = Grid(f);
-            grid.CurrentCell = grid.Rows[30].Cells["name"];
-            grid.BeginEdit(false);
-            TextBox editor = (TextBox)grid.EditingControl;
+            TextBox editor = Edit(f, 30, "name");
             Assert.Equal(8, editor.MaxLength);
             Assert.Equal('A', Type(editor, 'a').KeyChar);
             Assert.False(Type(editor, ' ').Handled);
@@ -155,16 +160,15 @@ public class MainFormTests
     {
         Ui.Run(f =>
         {
-            DataGridView grid = Grid(f);
-            grid.CurrentCell = grid.Rows[30].Cells["rxfreq"];
-            grid.BeginEdit(false);
-            TextBox editor = (TextBox)grid.EditingControl;
+            Edit(f, 30, "name");
+            TextBox editor = Edit(f, 30, "rxfreq");
+            Assert.True(editor.MaxLength > 9);
             Assert.True(Type(editor, 'x').Handled);
             Assert.False(Type(editor, '4').Handled);
             editor.Text = "462.";
             Assert.True(Type(editor, '.').Handled);
             editor.Text = "462.6";
-            grid.EndEdit();
+            Grid(f).EndEdit();
             DataRow row = Channels(f).Rows[30];
             Assert.Equal("462.60000", row["rxfreq"]);
             Assert.Equal("462.60000", row["txfreq"]);
