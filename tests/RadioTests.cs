@@ -71,6 +71,7 @@ public class RadioTests
     [Fact]
     public void WriteThenReadGivesChannelsAndParametersBack()
     {
+        // AD-30-U's cable is single-wire, so the radio echoes every byte it hears.
         Run("AD-30-U", f =>
         {
             Assert.StartsWith("/dev/pts/", Ui.Get<ToolStripDropDownButton>(f, "cmbCom").Text);
