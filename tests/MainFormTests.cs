@@ -10,14 +10,7 @@ using Xunit;
 
 public class MainFormTests
 {
-    static DataTable Channels(MainForm f) => Ui.Get<DataTable>(f, "chdt");
     static DataGridView Grid(MainForm f) => Ui.Get<DataGridView>(f, "dgvChannel");
-    static Control Param(MainForm f, string name) => Ui.Get<TabPage>(f, "tbgParam").Controls[name];
-
-    static ToolStripItem MenuItem(MainForm f, string menu, string text)
-    {
-        return Ui.Get<ToolStripMenuItem>(f, menu).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text);
-    }
 
     [Fact]
     public void StartShowsTheModelChannelsParametersAndTexts()
@@ -25,7 +18,7 @@ public class MainFormTests
         Ui.Run(f =>
         {
             Assert.Equal("AD-30-U        " + Environment.CurrentDirectory + "\\AD-30-U.dat", f.Text);
-            DataTable dt = Channels(f);
+            DataTable dt = Ui.Channels(f);
             Assert.Equal(32, Grid(f).Rows.Count);
             Assert.Equal("462.56250", dt.Rows[0]["rxfreq"]);
             Assert.Equal("467.72500", dt.Rows[29]["txfreq"]);
@@ -33,12 +26,12 @@ public class MainFormTests
             Assert.Equal("", dt.Rows[30]["rxfreq"].ToString());
             Assert.True(Grid(f).Rows[29].Cells["rxfreq"].ReadOnly);
             Assert.False(Grid(f).Rows[30].Cells["rxfreq"].ReadOnly);
-            Assert.Equal("3", Param(f, "squelch").Text);
-            Assert.True(((CheckBox)Param(f, "beep")).Checked);
-            Assert.Equal("Squelch", Param(f, "squelchlb").Text);
+            Assert.Equal("3", Ui.Param(f, "squelch").Text);
+            Assert.True(((CheckBox)Ui.Param(f, "beep")).Checked);
+            Assert.Equal("Squelch", Ui.Param(f, "squelchlb").Text);
             Assert.Equal("RX Freq", Grid(f).Columns["rxfreq"].HeaderText);
             Assert.Equal("Write To Radio", Ui.Get<ToolStripMenuItem>(f, "writeToRadioToolStripMenuItem").Text);
-            Assert.Equal(Color.DarkGray, MenuItem(f, "modelToolStripMenuItem", "AD-30-U").BackColor);
+            Assert.Equal(Color.DarkGray, Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-U").BackColor);
         });
     }
 
@@ -48,7 +41,7 @@ public class MainFormTests
         Ui.Run(f =>
         {
             Ui.Get<Button>(f, "btnNew").PerformClick();
-            Assert.All(Channels(f).Rows.Cast<DataRow>(), r => Assert.Equal("", r["rxfreq"].ToString() + r["band"]));
+            Assert.All(Ui.Channels(f).Rows.Cast<DataRow>(), r => Assert.Equal("", r["rxfreq"].ToString() + r["band"]));
         });
     }
 
@@ -58,22 +51,22 @@ public class MainFormTests
         Ui.Run(f =>
         {
             string file = Path.Combine(Environment.CurrentDirectory, "mine.dat");
-            Channels(f).Rows[30]["name"] = "HOME";
-            ((ComboBox)Param(f, "squelch")).SelectedIndex = 7;
-            ((CheckBox)Param(f, "beep")).Checked = false;
+            Ui.Channels(f).Rows[30]["name"] = "HOME";
+            ((ComboBox)Ui.Param(f, "squelch")).SelectedIndex = 7;
+            ((CheckBox)Ui.Param(f, "beep")).Checked = false;
             Assert.Equal(new[] { "Save As", "Save Success !" }, Ui.Answer(() => Ui.Get<Button>(f, "btnSave").PerformClick(), file));
             Assert.Contains("mine.dat", f.Text);
 
             Ui.Get<Button>(f, "btnNew").PerformClick();
-            ((ComboBox)Param(f, "squelch")).SelectedIndex = 1;
-            ((CheckBox)Param(f, "beep")).Checked = true;
+            ((ComboBox)Ui.Param(f, "squelch")).SelectedIndex = 1;
+            ((CheckBox)Ui.Param(f, "beep")).Checked = true;
             Assert.Equal(new[] { "Open" }, Ui.Answer(() => Ui.Get<Button>(f, "btnOpen").PerformClick(), file));
-            DataTable dt = Channels(f);
+            DataTable dt = Ui.Channels(f);
             Assert.Equal("HOME", dt.Rows[30]["name"]);
             Assert.Equal("462.56250", dt.Rows[0]["rxfreq"]);
             Assert.Equal(DBNull.Value, dt.Rows[31]["rxfreq"]);
-            Assert.Equal("7", Param(f, "squelch").Text);
-            Assert.False(((CheckBox)Param(f, "beep")).Checked);
+            Assert.Equal("7", Ui.Param(f, "squelch").Text);
+            Assert.False(((CheckBox)Ui.Param(f, "beep")).Checked);
 
             // The opened table follows the same rules as the built one.
             dt.Rows[31]["rxfreq"] = "462.6";
@@ -91,7 +84,7 @@ public class MainFormTests
             Ui.Get<Button>(f, "btnNew").PerformClick();
             Assert.Equal(new[] { "Open", "Read Fail,Please Select the correct file" }, Ui.Answer(() => Ui.Get<Button>(f, "btnOpen").PerformClick(), file));
             Assert.DoesNotContain("other.dat", f.Text);
-            Assert.Equal("", Channels(f).Rows[0]["rxfreq"].ToString());
+            Assert.Equal("", Ui.Channels(f).Rows[0]["rxfreq"].ToString());
         });
     }
 
@@ -100,11 +93,11 @@ public class MainFormTests
     {
         Ui.Run(f =>
         {
-            MenuItem(f, "modelToolStripMenuItem", "AD-30-V").PerformClick();
+            Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V").PerformClick();
             Assert.Equal("AD-30-V", XElement.Load("model.xml").Element("cur").Value);
-            Assert.Equal(Color.DarkGray, MenuItem(f, "modelToolStripMenuItem", "AD-30-V").BackColor);
-            Assert.NotEqual(Color.DarkGray, MenuItem(f, "modelToolStripMenuItem", "AD-30-U").BackColor);
-            Assert.Equal("151.82000", Channels(f).Rows[0]["rxfreq"]);
+            Assert.Equal(Color.DarkGray, Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V").BackColor);
+            Assert.NotEqual(Color.DarkGray, Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-U").BackColor);
+            Assert.Equal("151.82000", Ui.Channels(f).Rows[0]["rxfreq"]);
             Assert.Equal(0, Ui.Get<wfintegrationFramework.Class.Model>(f, "model").linesingle);
         });
     }
@@ -114,13 +107,13 @@ public class MainFormTests
     {
         Ui.Run(f =>
         {
-            Ui.Get<ToolStripMenuItem>(f, "langurageToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "中文").PerformClick();
+            Ui.MenuItem(f, "langurageToolStripMenuItem", "中文").PerformClick();
             Assert.Equal("中文", XElement.Load("language.xml").Element("cur").Value);
-            Assert.Equal(Color.DarkGray, MenuItem(f, "langurageToolStripMenuItem", "中文").BackColor);
+            Assert.Equal(Color.DarkGray, Ui.MenuItem(f, "langurageToolStripMenuItem", "中文").BackColor);
             Assert.Equal("接收频率", Grid(f).Columns["rxfreq"].HeaderText);
             Assert.Equal("文件", Ui.Get<ToolStripMenuItem>(f, "fileToolStripMenuItem").Text);
-            Assert.Equal("窄带", Channels(f).Rows[7]["band"]);
-            Assert.Equal("静噪等级", Param(f, "squelchlb").Text);
+            Assert.Equal("窄带", Ui.Channels(f).Rows[7]["band"]);
+            Assert.Equal("静噪等级", Ui.Param(f, "squelchlb").Text);
             Assert.Equal("频率超出范围", Ui.Get<wfintegrationFramework.Class.Msg>(f, "msg").Outfreq);
         });
     }
@@ -169,14 +162,14 @@ public class MainFormTests
             Assert.True(Type(editor, '.').Handled);
             editor.Text = "462.6";
             Grid(f).EndEdit();
-            DataRow row = Channels(f).Rows[30];
+            DataRow row = Ui.Channels(f).Rows[30];
             Assert.Equal("462.60000", row["rxfreq"]);
             Assert.Equal("462.60000", row["txfreq"]);
             Assert.Equal("OFF", row["ctcenc"]);
             Assert.Equal("High", row["txpower"]);
             Assert.Equal("Wide", row["band"]);
 
-            DataRow free = Channels(f).Rows[31];
+            DataRow free = Ui.Channels(f).Rows[31];
             Assert.Equal(new[] { "Frequency out of range" }, Ui.Answer(() => free["rxfreq"] = "100"));
             Assert.Equal("400.00000", free["rxfreq"]);
         });

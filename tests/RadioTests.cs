@@ -33,9 +33,6 @@ sealed class Radio : IDisposable
 
 public class RadioTests
 {
-    static DataTable Channels(MainForm f) => Ui.Get<DataTable>(f, "chdt");
-    static Control Param(MainForm f, string name) => Ui.Get<TabPage>(f, "tbgParam").Controls[name];
-
     /// <summary>
     /// Clicks Read or Write and answers its closing message. A port is closed a second after a
     /// session ends, so the next one waits for that.
@@ -75,32 +72,26 @@ public class RadioTests
         Run("AD-30-U", f =>
         {
             Assert.StartsWith("/dev/pts/", Ui.Get<ToolStripDropDownButton>(f, "cmbCom").Text);
-            DataTable dt = Channels(f);
+            DataTable dt = Ui.Channels(f);
             dt.Rows[30]["rxfreq"] = "462.6";
             dt.Rows[30]["name"] = "HOME";
             dt.Rows[30]["ctcdec"] = "T88.5";
             dt.Rows[30]["band"] = "Narrow";
             dt.Rows[30]["scan"] = "true";
-            ((ComboBox)Param(f, "squelch")).SelectedIndex = 7;
-            ((CheckBox)Param(f, "beep")).Checked = false;
+            ((ComboBox)Ui.Param(f, "squelch")).SelectedIndex = 7;
+            ((CheckBox)Ui.Param(f, "beep")).Checked = false;
             Assert.Equal("Write complete", Session(f, "btnWrite"));
 
             Ui.Get<Button>(f, "btnNew").PerformClick();
-            ((ComboBox)Param(f, "squelch")).SelectedIndex = 1;
-            ((CheckBox)Param(f, "beep")).Checked = true;
+            ((ComboBox)Ui.Param(f, "squelch")).SelectedIndex = 1;
+            ((CheckBox)Ui.Param(f, "beep")).Checked = true;
             Assert.Equal("Read complete", Session(f, "btnRead"));
             Assert.Equal(new object[] { "31", "HOME", "462.60000", "462.60000", "T88.5", "OFF", "High", "Narrow", "true" }, dt.Rows[30].ItemArray);
             Assert.Equal("467.72500", dt.Rows[29]["txfreq"]);
             Assert.Equal(DBNull.Value, dt.Rows[31]["rxfreq"]);
-            Assert.Equal("7", Param(f, "squelch").Text);
-            Assert.False(((CheckBox)Param(f, "beep")).Checked);
+            Assert.Equal("7", Ui.Param(f, "squelch").Text);
+            Assert.False(((CheckBox)Ui.Param(f, "beep")).Checked);
         });
-    }
-
-    static void ChooseModel(MainForm f, string model)
-    {
-        foreach (ToolStripItem item in Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems)
-            if (item.Text == model) { item.PerformClick(); return; }
     }
 
     [Fact]
@@ -109,16 +100,16 @@ public class RadioTests
         // A switch on read keeps the port as it was opened, so here both models share the cable.
         Run("AD-30-V", f =>
         {
-            ChooseModel(f, "AD-30-V");
+            Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V").PerformClick();
             Assert.Equal("Write complete", Session(f, "btnWrite"));
-            ChooseModel(f, "AD-30-U");
+            Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-U").PerformClick();
             Assert.Equal("The radio is another model", Session(f, "btnWrite"));
 
             Assert.Equal("Read complete", Session(f, "btnRead"));
             Assert.Equal("AD-30-V", XElement.Load("model.xml").Element("cur").Value);
             Assert.Equal("AD-30-V", Ui.Get<Model>(f, "model").name);
             Assert.Equal(System.Drawing.Color.DarkGray, Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems[0].BackColor);
-            Assert.Equal("151.82000", Channels(f).Rows[0]["rxfreq"]);
+            Assert.Equal("151.82000", Ui.Channels(f).Rows[0]["rxfreq"]);
             Assert.Equal(136m, ChannelColumnClass.minfreq);
         }, xml => xml.Element("AD-30-V").Element("cominfo").Element("linesingle").Value = "1");
     }

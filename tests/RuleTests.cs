@@ -61,7 +61,7 @@ public class RuleTests
             XElement xml = Ui.Get<XElement>(f, "modelXml");
             XElement channel = xml.Element("AD-30-V").Element("channel");
             channel.Element("startadr").Value = "01 80";
-            ToolStripItem v = Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "AD-30-V");
+            ToolStripItem v = Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V");
             v.PerformClick();
             Model model = Ui.Get<Model>(f, "model");
             Assert.Equal(384, model.Startadr);
@@ -76,7 +76,7 @@ public class RuleTests
 
             xml = Ui.Get<XElement>(f, "modelXml");
             xml.Element("AD-30-V").Element("channel").Element("column").Element("txfreq").Attribute("wide").Remove();
-            v = Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "AD-30-V");
+            v = Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V");
             Assert.Equal(new[] { "model配置文档错误，错误位置：txfreq wide,请检查moddel.xml文件" }, Ui.Answer(() => v.PerformClick()));
         });
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -70,6 +71,14 @@ static class Ui
     public static T Get<T>(object o, string name)
     {
         return (T)o.GetType().GetField(name, All).GetValue(o);
+    }
+
+    public static DataTable Channels(MainForm f) => Get<DataTable>(f, "chdt");
+    public static Control Param(MainForm f, string name) => Get<TabPage>(f, "tbgParam").Controls[name];
+
+    public static ToolStripItem MenuItem(MainForm f, string menu, string text)
+    {
+        return Get<ToolStripMenuItem>(f, menu).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text);
     }
 
     /// <summary>
