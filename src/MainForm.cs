@@ -95,6 +95,7 @@ namespace wfintegrationFramework
                 XElement modelcurxmlnode = modelXml.Element(modelcurnode.Value);
                 this.Text = modelcurxmlnode.Element("title").Value;
                 model.name = modelcurnode.Value;
+                modelstring = model.name;
                 XElement cominfo = modelcurxmlnode.Element("cominfo");
                 readnow = "cominfo";
                 model.raudrate = Convert.ToInt32(cominfo.Element("raudrate").Value);

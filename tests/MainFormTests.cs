@@ -98,7 +98,8 @@ public class MainFormTests
             Assert.Equal(Color.DarkGray, Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V").BackColor);
             Assert.NotEqual(Color.DarkGray, Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-U").BackColor);
             Assert.Equal("151.82000", Ui.Channels(f).Rows[0]["rxfreq"]);
-            Assert.Equal(0, Ui.Get<wfintegrationFramework.Class.Model>(f, "model").linesingle);
+            Ui.Get<Button>(f, "btnNew").PerformClick();
+            Assert.Equal("AD-30-V        " + Environment.CurrentDirectory + "\\AD-30-V.dat", f.Text);
         });
     }
 

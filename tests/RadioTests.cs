@@ -45,19 +45,12 @@ public class RadioTests
         return shown;
     }
 
-    static void Run(string radioModel, Action<MainForm> body, Action<XElement> change = null)
+    static void Run(string radioModel, Action<MainForm> body)
     {
         Radio radio = null;
         try
         {
-            Ui.Run(body, dir =>
-            {
-                string file = Path.Combine(dir, "model.xml");
-                XElement xml = XElement.Load(file);
-                change?.Invoke(xml);
-                xml.Save(file);
-                radio = new Radio(radioModel, file);
-            });
+            Ui.Run(body, dir => radio = new Radio(radioModel, Path.Combine(dir, "model.xml")));
         }
         finally
         {
@@ -68,7 +61,7 @@ public class RadioTests
     [Fact]
     public void WriteThenReadGivesChannelsAndParametersBack()
     {
-        // AD-30-U's cable is single-wire, so the radio echoes every byte it hears.
+        // Both models' cable is single-wire, so the radio echoes every byte it hears.
         Run("AD-30-U", f =>
         {
             Assert.StartsWith("/dev/pts/", Ui.Get<ToolStripDropDownButton>(f, "cmbCom").Text);
@@ -97,7 +90,6 @@ public class RadioTests
     [Fact]
     public void ReadSwitchesToTheRadiosModelAndWriteRefusesAnother()
     {
-        // A switch on read keeps the port as it was opened, so here both models share the cable.
         Run("AD-30-V", f =>
         {
             Ui.MenuItem(f, "modelToolStripMenuItem", "AD-30-V").PerformClick();
@@ -111,7 +103,7 @@ public class RadioTests
             Assert.Equal(System.Drawing.Color.DarkGray, Ui.Get<ToolStripMenuItem>(f, "modelToolStripMenuItem").DropDownItems[0].BackColor);
             Assert.Equal("151.82000", Ui.Channels(f).Rows[0]["rxfreq"]);
             Assert.Equal(136m, ChannelColumnClass.minfreq);
-        }, xml => xml.Element("AD-30-V").Element("cominfo").Element("linesingle").Value = "1");
+        });
     }
 
     [Fact]
@@ -127,7 +119,12 @@ public class RadioTests
     [Fact]
     public void PortOnATwoWireLineAnswersAndTimesOutWithoutAReply()
     {
-        using (Radio radio = new Radio("AD-30-V", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "model.xml")))
+        // A test copy of model.xml puts the radio on a two-wire line, which echoes nothing.
+        string file = Path.Combine(Path.GetTempPath(), "wfi-" + Guid.NewGuid().ToString("N") + ".xml");
+        XElement xml = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "model.xml"));
+        xml.Element("AD-30-V").Element("cominfo").Element("linesingle").Value = "0";
+        xml.Save(file);
+        using (Radio radio = new Radio("AD-30-V", file))
         {
             PortCommunication port = new PortCommunication { ComName = radio.Port };
             port.openPort(new Model { raudrate = 9600, linesingle = 0 });
