@@ -878,7 +878,7 @@ namespace wfintegrationFramework
             btnRead.Enabled = false;
             btnWrite.Enabled = false;
             bool secess = await readAsync();
-            port.closePort();
+            await port.closePort();
             if (secess)
             {
                 MessageBox.Show(msg.Readcomplete);
@@ -929,7 +929,7 @@ namespace wfintegrationFramework
             btnRead.Enabled = false;
             btnWrite.Enabled = false;
             bool secess = await writeAsync();
-            port.closePort();
+            await port.closePort();
 
             if (secess)
             {
@@ -1372,7 +1372,7 @@ namespace wfintegrationFramework
                     // so the timeout applies to each exchange separately rather than to the
                     // handshake as a whole. The progress bar steps 2, 4, 6 mark the completed
                     // exchanges.
-                    if (await port.sendReceiveByte(model.Thridconn, model.Thridconn, source.Token))
+                    if (await port.sendReceiveByte(model.Thridconn, model.Thridconnre, source.Token))
                     {
                         baseBar.Value = 6;
                         return true;
@@ -1400,8 +1400,8 @@ namespace wfintegrationFramework
             int startadr = model.Startadr;
 
             // Cells are filled directly from radio data. Chdt_RowChanged is detached so it does
-            // not rewrite defaults or show range messages for each cell. It is attached again only
-            // after the loop finishes.
+            // not rewrite defaults or show range messages for each cell. It is attached again after
+            // the loop finishes or a page read times out.
             chdt.RowChanged -= Chdt_RowChanged;
             for (int rowcount = 0; rowcount < ChannelColumnClass.rowcout; rowcount++)
             {
@@ -1423,6 +1423,7 @@ namespace wfintegrationFramework
                 readmsg[rowcount] = await port.ReciveMsg(readbyte, model.Pagesize + 4, source.Token);
                 if (readmsg[rowcount] == null)
                 {
+                    chdt.RowChanged += Chdt_RowChanged;
                     return false;
                 }
 
@@ -1834,8 +1835,9 @@ namespace wfintegrationFramework
                         if (item.Name == cmb.Name)
                         {
                             // Parameters are ORed into the freshly allocated page, which starts as
-                            // all zeros. A combo box writes its SelectedIndex at BitAddr.
-                            writemsg[item.ByteAdr + 4] |= (byte)(cmb.SelectedIndex << item.BitAdr);
+                            // all zeros. A combo box writes its SelectedIndex at BitAddr, and one
+                            // with no selection writes the first item.
+                            writemsg[item.ByteAdr + 4] |= (byte)(Math.Max(cmb.SelectedIndex, 0) << item.BitAdr);
                             break;
                         }
                     }

@@ -13,6 +13,7 @@ namespace wfintegrationFramework.Class
     public class PortCommunication
     {
         static SerialPort sp;
+        static int opens;
         private string comName;
         bool issingle = true;
 
@@ -50,7 +51,7 @@ namespace wfintegrationFramework.Class
             // settings.
             if (sp == null)
                 sp = new SerialPort(comName);
-            else
+            else if (!sp.IsOpen)
                 sp.PortName = comName;
 
             if (!sp.IsOpen)
@@ -70,23 +71,24 @@ namespace wfintegrationFramework.Class
                 issingle = mode.linesingle == 0 ? false : true;
 
                 sp.Open();
-                // Mono never raises DataReceived, so there the open port is polled instead.
+                // Mono never raises DataReceived, so there the open port is polled instead, by one
+                // task for each open.
+                int open = ++opens;
                 if (Type.GetType("Mono.Runtime") != null)
-                    _ = Task.Run(async () => { while (sp.IsOpen) { if (sp.BytesToRead > 0) serialPort_DataReceived(sp, null); await Task.Delay(5); } });
+                    _ = Task.Run(async () => { while (sp.IsOpen && open == opens) { if (sp.BytesToRead > 0) serialPort_DataReceived(sp, null); await Task.Delay(5); } });
                 // Returns at this await because the method is async void; callers cannot wait for
                 // the delay or see errors from Open.
                 await Task.Delay(100);
             }
         }
 
-        public async void closePort()
+        public async Task closePort()
         {
             if (sp == null)
                 return;
             if (sp.IsOpen)
                 sp.DataReceived -= new SerialDataReceivedEventHandler(serialPort_DataReceived);
-            // Close runs a second after the handler is detached, and closePort returns to its
-            // caller before then.
+            // Close runs a second after the handler is detached; the task completes once it has.
             await Task.Delay(1000);
             sp.Close();
         }
@@ -134,8 +136,7 @@ namespace wfintegrationFramework.Class
             }
 
 
-            // Repeats the comparison until every expected byte matches, so a wrong reply keeps the
-            // loop running until cancellation.
+            // A reply that differs from the expected bytes fails the exchange at once.
             while (istrue)
             {
                 bool isseme = false;          
@@ -161,6 +162,7 @@ namespace wfintegrationFramework.Class
                     }
                 }
 
+                if (isseme) return false;
                 istrue = isseme;
                 if (cancellationToken.IsCancellationRequested) return false;
             }
@@ -222,6 +224,7 @@ namespace wfintegrationFramework.Class
                     }
                 }
 
+                if (isseme) return false;
                 istrue = isseme;
                 if (cancellationToken.IsCancellationRequested) return false;
             }
