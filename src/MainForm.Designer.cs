@@ -46,7 +46,7 @@ namespace wfintegrationFramework
             this.settingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.modelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.langurageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.languageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.panel1 = new System.Windows.Forms.Panel();
             this.panel3 = new System.Windows.Forms.Panel();
             this.panel2 = new System.Windows.Forms.Panel();
@@ -188,16 +188,16 @@ namespace wfintegrationFramework
             // 
             this.helpToolStripMenuItem.BackColor = System.Drawing.SystemColors.Control;
             this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.langurageToolStripMenuItem});
+            this.languageToolStripMenuItem});
             this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
             this.helpToolStripMenuItem.Size = new System.Drawing.Size(47, 22);
             this.helpToolStripMenuItem.Text = "Help";
             // 
-            // langurageToolStripMenuItem
+            // languageToolStripMenuItem
             // 
-            this.langurageToolStripMenuItem.Name = "langurageToolStripMenuItem";
-            this.langurageToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.langurageToolStripMenuItem.Text = "langurage";
+            this.languageToolStripMenuItem.Name = "languageToolStripMenuItem";
+            this.languageToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.languageToolStripMenuItem.Text = "langurage";
             // 
             // panel1
             // 
@@ -489,7 +489,7 @@ namespace wfintegrationFramework
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripProgressBar baseBar;
         private System.Windows.Forms.ToolTip toolTip1;
-        private System.Windows.Forms.ToolStripMenuItem langurageToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem languageToolStripMenuItem;
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.TabPage tbgChannel;
         private System.Windows.Forms.TabPage tbgParam;

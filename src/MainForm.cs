@@ -53,7 +53,7 @@ namespace wfintegrationFramework
             //model模块配置
             modelConfig();
             //language模块配置
-            langurageConfig();
+            languageConfig();
             //串口配置
             ReflashCom();
             modelstring = model.name;
@@ -66,7 +66,7 @@ namespace wfintegrationFramework
         /// <summary>
         /// This rebuilds everything that depends on the current model from modelXml: the model
         /// menu, the protocol bytes, the channel columns and default rows, and the parameter
-        /// controls. It must run before langurageConfig, which relabels the grid columns and
+        /// controls. It must run before languageConfig, which relabels the grid columns and
         /// controls created here. Any parse failure is reported with the last readnow label, and
         /// the form is closed.
         /// </summary>
@@ -508,7 +508,7 @@ namespace wfintegrationFramework
         /// parameter controls and messages. It must run after modelConfig, because it walks the
         /// grid columns and parameter controls created there.
         /// </summary>
-        private void langurageConfig()
+        private void languageConfig()
         {
             /// <summary>
             /// 所读取的元素名称
@@ -530,7 +530,7 @@ namespace wfintegrationFramework
                 readnow = curxmlnode.Value + " menu help";
                 helpToolStripMenuItem.Text = languagemenu.Element("help").Value;
                 readnow = curxmlnode.Value + " menu language";
-                langurageToolStripMenuItem.Text = languagemenu.Element("language").Value;
+                languageToolStripMenuItem.Text = languagemenu.Element("language").Value;
                 readnow = curxmlnode.Value + " button";
                 XElement languagebutton = languageXml.Element(curxmlnode.Value).Element("button");
                 readnow = curxmlnode.Value + "button new";
@@ -735,17 +735,17 @@ namespace wfintegrationFramework
                 }
                 // The language menu is rebuilt on every call, and the current language is marked
                 // in dark gray.
-                langurageToolStripMenuItem.DropDownItems.Clear();
+                languageToolStripMenuItem.DropDownItems.Clear();
                 foreach (XElement node in languageXml.Elements())
                 {
                     if (node.Name != "cur")
                     {
-                        langurageToolStripMenuItem.DropDownItems.Add(node.Name.ToString());
-                        langurageToolStripMenuItem.DropDownItems[langurageToolStripMenuItem.DropDownItems.Count - 1].Click += langurageChangeClick;
+                        languageToolStripMenuItem.DropDownItems.Add(node.Name.ToString());
+                        languageToolStripMenuItem.DropDownItems[languageToolStripMenuItem.DropDownItems.Count - 1].Click += languageChangeClick;
                     }
                 }
 
-                foreach (ToolStripDropDownItem item in langurageToolStripMenuItem.DropDownItems)
+                foreach (ToolStripDropDownItem item in languageToolStripMenuItem.DropDownItems)
                 {
                     if (item.Text == curxmlnode.Value)
                     {
@@ -761,7 +761,7 @@ namespace wfintegrationFramework
             
         }
 
-        private void langurageChangeClick(object sender, EventArgs e)
+        private void languageChangeClick(object sender, EventArgs e)
         {
             // A pending cell edit is committed first, so it is not lost when headers and item
             // lists are replaced.
@@ -771,12 +771,12 @@ namespace wfintegrationFramework
             languageXml.Element("cur").Value = TSsender.Text.ToString();
             languageXml.Save(languagePath);
 
-            foreach (ToolStripMenuItem item in langurageToolStripMenuItem.DropDownItems)
+            foreach (ToolStripMenuItem item in languageToolStripMenuItem.DropDownItems)
             {
-                item.Click -= langurageChangeClick;
+                item.Click -= languageChangeClick;
             }
-            langurageToolStripMenuItem.DropDownItems.Clear();
-            langurageConfig();
+            languageToolStripMenuItem.DropDownItems.Clear();
+            languageConfig();
         }
 
         private void modelChangeClick(object sender, EventArgs e)
@@ -797,9 +797,9 @@ namespace wfintegrationFramework
             modelXml = XElement.Load(modelPath);
             languageXml = XElement.Load(languagePath);
 
-            // modelConfig must run before langurageConfig, which relabels the new columns.
+            // modelConfig must run before languageConfig, which relabels the new columns.
             modelConfig();
-            langurageConfig();
+            languageConfig();
             dgvChannel.CellEnter += dgvChannel_CellEnter;
         }
 
@@ -1280,7 +1280,7 @@ namespace wfintegrationFramework
                         languageXml = XElement.Load(languagePath);
 
                         modelConfig();
-                        langurageConfig();
+                        languageConfig();
                         dgvChannel.CellEnter += dgvChannel_CellEnter;
                         return true;
                     }
@@ -1298,7 +1298,7 @@ namespace wfintegrationFramework
                         languageXml = XElement.Load(languagePath);
 
                         modelConfig();
-                        langurageConfig();
+                        languageConfig();
                         dgvChannel.CellEnter += dgvChannel_CellEnter;
                         return true;
                     }
@@ -1937,7 +1937,7 @@ namespace wfintegrationFramework
             // disk. CellEnter is detached during the rebuild, as in modelChangeClick.
             dgvChannel.CellEnter -= dgvChannel_CellEnter;
             modelConfig();
-            langurageConfig();
+            languageConfig();
             dgvChannel.CellEnter += dgvChannel_CellEnter;
 
             chdt = ConvertHelp.StringToDataTable(modelstr[3]);

@@ -108,9 +108,9 @@ public class MainFormTests
     {
         Ui.Run(f =>
         {
-            Ui.MenuItem(f, "langurageToolStripMenuItem", "中文").PerformClick();
+            Ui.MenuItem(f, "languageToolStripMenuItem", "中文").PerformClick();
             Assert.Equal("中文", XElement.Load("language.xml").Element("cur").Value);
-            Assert.Equal(Color.DarkGray, Ui.MenuItem(f, "langurageToolStripMenuItem", "中文").BackColor);
+            Assert.Equal(Color.DarkGray, Ui.MenuItem(f, "languageToolStripMenuItem", "中文").BackColor);
             Assert.Equal("接收频率", Grid(f).Columns["rxfreq"].HeaderText);
             Assert.Equal("文件", Ui.Get<ToolStripMenuItem>(f, "fileToolStripMenuItem").Text);
             Assert.Equal("窄带", Ui.Channels(f).Rows[7]["band"]);
