@@ -1257,7 +1257,7 @@ namespace wfintegrationFramework
             {
                 reversiondata = new byte[] { 0x00, 0x08, 0x09, 0x03 };
             }
-            byte[] redata = await port.ReciveMsg(versiondata, 4, source.Token);
+            byte[] redata = await port.ReceiveMsg(versiondata, 4, source.Token);
             if (redata != null)
             {
                 if (redata.Count() == 4)
@@ -1333,7 +1333,7 @@ namespace wfintegrationFramework
             {
                 reversiondata = new byte[] { 0x00, 0x08, 0x09, 0x03 };
             }
-            byte[] redata = await port.ReciveMsg(versiondata, 4, source.Token);
+            byte[] redata = await port.ReceiveMsg(versiondata, 4, source.Token);
             if (redata != null)
             {
                 if (redata.Count() == 4)
@@ -1420,7 +1420,7 @@ namespace wfintegrationFramework
                 // is expected to be Pagesize + 4 bytes long, and the first four bytes come before
                 // the page data. That is why every field offset below is ByteAddr + 4. A null
                 // reply means a timeout or a failed read.
-                readmsg[rowcount] = await port.ReciveMsg(readbyte, model.Pagesize + 4, source.Token);
+                readmsg[rowcount] = await port.ReceiveMsg(readbyte, model.Pagesize + 4, source.Token);
                 if (readmsg[rowcount] == null)
                 {
                     chdt.RowChanged += Chdt_RowChanged;
@@ -1756,7 +1756,7 @@ namespace wfintegrationFramework
 
             baseBar.Value = 98;
 
-            readmsg = await port.ReciveMsg(readbyte, model.Pagesize + 4, source.Token);
+            readmsg = await port.ReceiveMsg(readbyte, model.Pagesize + 4, source.Token);
             if (readmsg == null)
             {
                 return false;

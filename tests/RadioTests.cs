@@ -188,7 +188,7 @@ public class RadioTests
             Assert.True(wrong.Wait(1000) && !wrong.Result);
             wrong = port.sendReceiveByte(new byte[] { 0x50, 0x52, 0x4F, 0x47 }, 0x07, new CancellationTokenSource(5000).Token);
             Assert.True(wrong.Wait(1000) && !wrong.Result);
-            Assert.Equal(new byte[] { 0x08, 0x09, 0x03, 0x01 }, port.ReciveMsg(new byte[] { 0x55, 0x01, 0x00, 0x00 }, 4, new CancellationTokenSource(1000).Token).Result);
+            Assert.Equal(new byte[] { 0x08, 0x09, 0x03, 0x01 }, port.ReceiveMsg(new byte[] { 0x55, 0x01, 0x00, 0x00 }, 4, new CancellationTokenSource(1000).Token).Result);
             // The radio leaves programming mode on exitconn and answers nothing.
             Assert.False(port.sendReceiveByte(new byte[] { 0x45 }, 0x06, new CancellationTokenSource(300).Token).Result);
             port.closePort().Wait();

@@ -20,11 +20,11 @@ namespace wfintegrationFramework.Class
         public string ComName { get => comName; set => comName = value; }
 
         /// <summary>
-        /// Bytes from DataReceived collect here from index 0; each request resets reive_count so
+        /// Bytes from DataReceived collect here from index 0; each request resets receive_count so
         /// offsets count from the first byte after its send.
         /// </summary>
         byte[] receive_buf = new byte[256];
-        int reive_count = 0;
+        int receive_count = 0;
 
         private void serialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
@@ -38,14 +38,14 @@ namespace wfintegrationFramework.Class
                 {
                     // Bytes past 256 are dropped, so a request whose echo plus reply exceeds 256
                     // waits until cancelled.
-                    if (reive_count >= receive_buf.Length)
+                    if (receive_count >= receive_buf.Length)
                         break;
-                    receive_buf[reive_count] = buf[i];
-                    reive_count++;
+                    receive_buf[receive_count] = buf[i];
+                    receive_count++;
                 }
             }
         }
-        public async void openPort(Model mode)
+        public async void openPort(Model model)
         {
             // PortName can be changed only while closed, so an open port keeps its old name and
             // settings.
@@ -56,7 +56,7 @@ namespace wfintegrationFramework.Class
 
             if (!sp.IsOpen)
             {
-                sp.BaudRate = mode.raudrate;
+                sp.BaudRate = model.raudrate;
                 sp.Parity = Parity.None;
                 sp.StopBits = StopBits.One;
                 sp.DataBits = 8;
@@ -68,7 +68,7 @@ namespace wfintegrationFramework.Class
                 sp.WriteTimeout = 200;
                 // A nonzero linesingle means the port hears its own command back, so replies start
                 // after send.Length echoed bytes.
-                issingle = mode.linesingle == 0 ? false : true;
+                issingle = model.linesingle == 0 ? false : true;
 
                 sp.Open();
                 // Mono never raises DataReceived, so there the open port is polled instead, by one
@@ -114,13 +114,13 @@ namespace wfintegrationFramework.Class
         public async Task<bool> sendReceiveByte(byte[] send, byte[] receive, CancellationToken cancellationToken)
         {
             bool istrue = true;
-            reive_count = 0;
+            receive_count = 0;
             sendbyte(send);
             if (issingle)
             {
                 // Single-line wiring waits for echo plus reply, e.g. a 4-byte send and 3-byte
                 // reply need 7 bytes.
-                while (reive_count < receive.Count() + send.Count())
+                while (receive_count < receive.Count() + send.Count())
                 {
                     if (cancellationToken.IsCancellationRequested) return false;
                     await Task.Delay(5);
@@ -128,7 +128,7 @@ namespace wfintegrationFramework.Class
             }
             else
             {
-                while (reive_count < receive.Count())
+                while (receive_count < receive.Count())
                 {
                     if (cancellationToken.IsCancellationRequested) return false;
                     await Task.Delay(5);
@@ -139,15 +139,15 @@ namespace wfintegrationFramework.Class
             // A reply that differs from the expected bytes fails the exchange at once.
             while (istrue)
             {
-                bool isseme = false;          
+                bool isdiffer = false;          
                 if (issingle)
                 {
                     for (int i = send.Count(); i < send.Count() + receive.Count(); i++)
                     {
                        
-                        if (Convert.ToInt32(receive_buf[i]) != Convert.ToInt32(receive[i - send.Count()]))
+                        if (receive_buf[i] != receive[i - send.Count()])
                         {
-                            isseme = true;
+                            isdiffer = true;
                         }
                     }
                 }
@@ -155,15 +155,15 @@ namespace wfintegrationFramework.Class
                 {
                     for (int i = 0; i < receive.Count(); i++)
                     {
-                        if (Convert.ToInt32(receive_buf[i]) != Convert.ToInt32(receive[i]))
+                        if (receive_buf[i] != receive[i])
                         {
-                            isseme = true;
+                            isdiffer = true;
                         }
                     }
                 }
 
-                if (isseme) return false;
-                istrue = isseme;
+                if (isdiffer) return false;
+                istrue = isdiffer;
                 if (cancellationToken.IsCancellationRequested) return false;
             }
             // The pause after a single-line exchange runs before the next command clears the
@@ -179,11 +179,11 @@ namespace wfintegrationFramework.Class
         public async Task<bool> sendReceiveByte(byte[] send, byte receive, CancellationToken cancellationToken)
         {
             bool istrue = true;
-            reive_count = 0;
+            receive_count = 0;
             sendbyte(send);
             if (issingle)
             {
-                while (reive_count < send.Count() + 1)
+                while (receive_count < send.Count() + 1)
                 {
                     if (cancellationToken.IsCancellationRequested) return false;
                     await Task.Delay(5);
@@ -191,7 +191,7 @@ namespace wfintegrationFramework.Class
             }
             else
             {
-                while (reive_count < 1)
+                while (receive_count < 1)
                 {
                     if (cancellationToken.IsCancellationRequested) return false;
                     await Task.Delay(5);
@@ -201,15 +201,15 @@ namespace wfintegrationFramework.Class
 
             while (istrue)
             {
-                bool isseme = false;
+                bool isdiffer = false;
                 if (issingle)
                 {
                     for (int i = send.Count(); i < 1 + send.Count(); i++)
                     {
 
-                        if (Convert.ToInt32(receive_buf[i]) != Convert.ToInt32(receive))
+                        if (receive_buf[i] != receive)
                         {
-                            isseme = true;
+                            isdiffer = true;
                         }
                     }
                 }
@@ -217,15 +217,15 @@ namespace wfintegrationFramework.Class
                 {
                     for (int i = 0; i < 1; i++)
                     {
-                        if (Convert.ToInt32(receive_buf[i]) != Convert.ToInt32(receive))
+                        if (receive_buf[i] != receive)
                         {
-                            isseme = true;
+                            isdiffer = true;
                         }
                     }
                 }
 
-                if (isseme) return false;
-                istrue = isseme;
+                if (isdiffer) return false;
+                istrue = isdiffer;
                 if (cancellationToken.IsCancellationRequested) return false;
             }
             if (issingle) await Task.Delay(20);
@@ -237,14 +237,14 @@ namespace wfintegrationFramework.Class
         /// Returns relength bytes after any echo, or null when cancelled; there is no check of
         /// content.
         /// </summary>
-        public async Task<byte[]> ReciveMsg(byte[] send, int relength,CancellationToken cancellationToken)
+        public async Task<byte[]> ReceiveMsg(byte[] send, int relength,CancellationToken cancellationToken)
         {
-            reive_count = 0;
+            receive_count = 0;
             sendbyte(send);
             byte[] redata= new byte[relength];
             if (issingle)
             {
-                while (reive_count < send.Count() + relength)
+                while (receive_count < send.Count() + relength)
                 {
                     if (cancellationToken.IsCancellationRequested) return null;
                     await Task.Delay(20);
@@ -252,7 +252,7 @@ namespace wfintegrationFramework.Class
             }
             else
             {
-                while (reive_count < relength)
+                while (receive_count < relength)
                 {
                     if (cancellationToken.IsCancellationRequested) return null;
                     await Task.Delay(20);
