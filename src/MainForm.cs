@@ -36,10 +36,10 @@ namespace wfintegrationFramework
 
         List<string> ctcsitems = null;
 
-        bool modeerror = false;
+        bool modelerror = false;
 
-        int focuRow = 0;
-        string focuCol = "";
+        int focusRow = 0;
+        string focusCol = "";
 
         public MainForm()
         {
@@ -55,7 +55,7 @@ namespace wfintegrationFramework
             //language模块配置
             languageConfig();
             //串口配置
-            ReflashCom();
+            RefreshCom();
             modelstring = model.name;
             // The default data file is "<model>.dat" in the working directory. The title shows the
             // model and that path.
@@ -251,11 +251,11 @@ namespace wfintegrationFramework
                 XElement channelDefaultNode = channel.Element("default");
                 
                 readnow = "rowcount";
-                ChannelColumnClass.rowcout = Convert.ToInt32(channelDefaultNode.Attribute("rowcount").Value);
+                ChannelColumnClass.rowcount = Convert.ToInt32(channelDefaultNode.Attribute("rowcount").Value);
                 
                 // There is one row per channel, numbered from 1. The grid does not allow rows to
                 // be added or removed, so rowcount fixes the table size.
-                for (int i = 0; i < ChannelColumnClass.rowcout; i++)
+                for (int i = 0; i < ChannelColumnClass.rowcount; i++)
                 {
                     chdt.Rows.Add();
                     chdt.Rows[i]["ch"] = (i + 1).ToString();
@@ -366,7 +366,7 @@ namespace wfintegrationFramework
                         pc.BitLength = Convert.ToInt32(length.Split('P')[0]);
                     }
                     readnow = "param " + paramnode.Name?.ToString() + " default";
-                    pc.Defau = paramnode.Attribute("default").Value.ToString();
+                    pc.Default = paramnode.Attribute("default").Value.ToString();
                     switch (pc.Type)
                     {
                         case Class.ValueType.items:
@@ -391,7 +391,7 @@ namespace wfintegrationFramework
                             comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
                             // With DropDownList, the default only takes effect if it exactly
                             // matches one of the items.
-                            comboBox.Text = pc.Defau;
+                            comboBox.Text = pc.Default;
                             tbgParam.Controls.Add(comboBox);
                             break;
                         case Class.ValueType.check:
@@ -401,7 +401,7 @@ namespace wfintegrationFramework
                             checkbox.Location = new Point(pc.Point.X + 14, pc.Point.Y);
                             // A check default must be "true" or "false" (case-insensitive), or
                             // Convert.ToBoolean throws.
-                            checkbox.Checked =  Convert.ToBoolean(pc.Defau);
+                            checkbox.Checked =  Convert.ToBoolean(pc.Default);
                             tbgParam.Controls.Add(checkbox);
                             break;
                     }
@@ -852,12 +852,12 @@ namespace wfintegrationFramework
         /// </summary>
         private async void btnRead_Click(object sender, EventArgs e)
         {
-            // modeerror decides whether a failure is reported as a model error or as a timeout.
-            modeerror = false;
+            // modelerror decides whether a failure is reported as a model error or as a timeout.
+            modelerror = false;
             if (port.ComName == null || port.ComName.Trim() == "")
             {
                 //串口为空，或串口名为空
-                ReflashCom();
+                RefreshCom();
                 if (port.ComName == null || port.ComName.Trim() == "")
                 {
                     //COM端口没有检测到，再次检查
@@ -877,15 +877,15 @@ namespace wfintegrationFramework
 
             btnRead.Enabled = false;
             btnWrite.Enabled = false;
-            bool secess = await readAsync();
+            bool success = await readAsync();
             await port.closePort();
-            if (secess)
+            if (success)
             {
                 MessageBox.Show(msg.Readcomplete);
             }
             else
             {
-                if (modeerror)
+                if (modelerror)
                 {
                     MessageBox.Show(msg.ModelError);
                 }
@@ -904,11 +904,11 @@ namespace wfintegrationFramework
         /// </summary>
         private async void btnWrite_Click(object sender, EventArgs e)
         {
-            modeerror = false;
+            modelerror = false;
             if (port.ComName == null || port.ComName.Trim() == "")
             {
                 //串口为空，或串口名为空
-                ReflashCom();
+                RefreshCom();
                 if (port.ComName == null || port.ComName.Trim() == "")
                 {
                     //COM端口没有检测到，再次检查
@@ -928,16 +928,16 @@ namespace wfintegrationFramework
 
             btnRead.Enabled = false;
             btnWrite.Enabled = false;
-            bool secess = await writeAsync();
+            bool success = await writeAsync();
             await port.closePort();
 
-            if (secess)
+            if (success)
             {
                 MessageBox.Show(msg.Writecomplete);
             }
             else
             {
-                if (modeerror)
+                if (modelerror)
                 {
                     MessageBox.Show(msg.ModelError);
                 }
@@ -960,7 +960,7 @@ namespace wfintegrationFramework
             
         }
         //刷新串口
-        private void ReflashCom()
+        private void RefreshCom()
         {
             // The list is rebuilt only when the available ports change. This is called on
             // mouse-over, so a user's port choice survives as long as the ports stay the same.
@@ -997,7 +997,7 @@ namespace wfintegrationFramework
         }
         private void cmbCom_MouseEnter(object sender, EventArgs e)
         {
-            ReflashCom();
+            RefreshCom();
         }
 
         private void cmbCom_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
@@ -1061,7 +1061,7 @@ namespace wfintegrationFramework
         /// The selection is cleared first, then the item that equals the cell text is selected. A
         /// null value leaves the box empty.
         /// </summary>
-        private void comfirmComboBoxValue(ComboBox com, string cellValue)
+        private void confirmComboBoxValue(ComboBox com, string cellValue)
         {
             com.SelectedIndex = -1;
             if (cellValue == null)
@@ -1208,27 +1208,27 @@ namespace wfintegrationFramework
             DataGridViewCell dgvc = dgvChannel.Rows[e.RowIndex].Cells[e.ColumnIndex];
             Rectangle rectNow = dgvChannel.GetCellDisplayRectangle(dgvc.ColumnIndex, dgvc.RowIndex, true);
             // The last editable rx or tx cell entered is recorded. Any other column keeps the row
-            // but clears focuCol.
+            // but clears focusCol.
             if (model.ChannelColumnList[e.ColumnIndex].Name == "rxfreq")
             {
                 if (!dgvc.ReadOnly)
                 {
-                    focuRow = e.RowIndex;
-                    focuCol = model.ChannelColumnList[e.ColumnIndex].Name;
+                    focusRow = e.RowIndex;
+                    focusCol = model.ChannelColumnList[e.ColumnIndex].Name;
                 }
             }
             else if (model.ChannelColumnList[e.ColumnIndex].Name == "txfreq")
             {
                 if (!dgvc.ReadOnly)
                 {
-                    focuRow = e.RowIndex;
-                    focuCol = model.ChannelColumnList[e.ColumnIndex].Name;
+                    focusRow = e.RowIndex;
+                    focusCol = model.ChannelColumnList[e.ColumnIndex].Name;
                 }
             }
             else
             {
-                focuRow = e.RowIndex;
-                focuCol = "";
+                focusRow = e.RowIndex;
+                focusCol = "";
             }
         }
 
@@ -1306,9 +1306,9 @@ namespace wfintegrationFramework
                 else
                 {
                     // A reply of the wrong length is reported as a model error. A null reply,
-                    // meaning a timeout, falls through to false without setting modeerror, which
+                    // meaning a timeout, falls through to false without setting modelerror, which
                     // shows the timeout message.
-                    modeerror = true;
+                    modelerror = true;
                 }
             }
             return false;
@@ -1339,14 +1339,14 @@ namespace wfintegrationFramework
                 if (redata.Count() == 4)
                 {
                     // Unlike the read path, a mismatching reply here does not switch the loaded
-                    // model. It fails with modeerror set.
+                    // model. It fails with modelerror set.
                     if (redata[0] == reversiondata[0] && redata[1] == reversiondata[1] && redata[2] == reversiondata[2] && redata[3] == reversiondata[3])
                         return true;
-                    modeerror = true;
+                    modelerror = true;
                 }
                 else
                 {
-                    modeerror = true;
+                    modelerror = true;
                 }
             }
             return false;
@@ -1392,7 +1392,7 @@ namespace wfintegrationFramework
             source.CancelAfter(model.Timeouttime);
 
             byte[] readbyte = new byte[4];
-            byte[][] readmsg = new byte[ChannelColumnClass.rowcout][];
+            byte[][] readmsg = new byte[ChannelColumnClass.rowcount][];
 
             readbyte[0] = model.Readhead;
             readbyte[3] = model.Pagesize;
@@ -1403,7 +1403,7 @@ namespace wfintegrationFramework
             // not rewrite defaults or show range messages for each cell. It is attached again after
             // the loop finishes or a page read times out.
             chdt.RowChanged -= Chdt_RowChanged;
-            for (int rowcount = 0; rowcount < ChannelColumnClass.rowcout; rowcount++)
+            for (int rowcount = 0; rowcount < ChannelColumnClass.rowcount; rowcount++)
             {
                 // The address is sent high byte first. For example, startadr 384 goes out as 0x01,
                 // 0x80.
@@ -1414,7 +1414,7 @@ namespace wfintegrationFramework
 
                 // This is the same 6..96 progress scale as the write path. With 30 rows, row 0
                 // gives 6 and row 29 gives 93.
-                baseBar.Value = Convert.ToInt32((double)(90.0 / ChannelColumnClass.rowcout) * rowcount + 6.0);
+                baseBar.Value = Convert.ToInt32((double)(90.0 / ChannelColumnClass.rowcount) * rowcount + 6.0);
 
                 // Every request is 4 bytes: head, address high, address low, page size. The reply
                 // is expected to be Pagesize + 4 bytes long, and the first four bytes come before
@@ -1559,7 +1559,7 @@ namespace wfintegrationFramework
             writemsg[0] = model.Writehead;
             writemsg[3] = model.Pagesize;
             int startadr = model.Startadr;
-            for (int row = 0; row < ChannelColumnClass.rowcout; row++)
+            for (int row = 0; row < ChannelColumnClass.rowcount; row++)
             {
                 writemsg[1] = Convert.ToByte(startadr / 256);
                 writemsg[2] = Convert.ToByte(startadr % 256);
@@ -1721,7 +1721,7 @@ namespace wfintegrationFramework
                 // Channel rows fill the bar from 6 towards 96. For example, with 30 rows, row 15
                 // gives 90 / 30 * 15 + 6 = 51, and the last row gives 93. Parameters then use 98
                 // and completion uses 100.
-                baseBar.Value = Convert.ToInt32((double)(90.0 / ChannelColumnClass.rowcout) * row + 6.0);
+                baseBar.Value = Convert.ToInt32((double)(90.0 / ChannelColumnClass.rowcount) * row + 6.0);
 
                 // Each page must be acknowledged with the single byte model.Response before the
                 // next address is sent. A missing acknowledgement aborts the whole write and

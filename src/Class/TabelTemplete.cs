@@ -27,7 +27,7 @@ namespace wfintegrationFramework.Class
     {
         public static Dictionary<string, string> ctcsCodeToText;
         public static Dictionary<string, string> ctcsTextToCode;
-        public static int rowcout;
+        public static int rowcount;
         public static decimal minfreq;
         public static decimal maxfreq;
 
@@ -57,7 +57,7 @@ namespace wfintegrationFramework.Class
         public int BitAdr { get; set; }
         public int ByteLength { get; set; }
         public int BitLength { get; set; }
-        public string Defau { get; set; }
+        public string Default { get; set; }
         public List<string> Items { get; set; }
     }
 }
