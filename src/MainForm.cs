@@ -107,7 +107,7 @@ namespace wfintegrationFramework
                 // Byte sequences are hex tokens separated by single spaces, each 00–FF. A doubled
                 // space yields an empty token and fails, and a value above FF fails in
                 // Convert.ToByte.
-                string[] firstconn = agrement.Element("firstconn").Value.ToString().Split(' ');
+                string[] firstconn = agrement.Element("firstconn").Value.Split(' ');
                 readnow = "firstconn";
                 model.Firstconn = new byte[firstconn.Length];
                 for (int i = 0; i < firstconn.Length; i++)
@@ -115,35 +115,35 @@ namespace wfintegrationFramework
                     model.Firstconn[i] = Convert.ToByte(Convert.ToInt32(firstconn[i], 16));
                 }
                 readnow = "firstconnre";
-                string[] firstconnre = agrement.Element("firstconnre").Value.ToString().Split(' ');
+                string[] firstconnre = agrement.Element("firstconnre").Value.Split(' ');
                 model.Firstconnre = new byte[firstconnre.Length];
                 for (int i = 0; i < firstconnre.Length; i++)
                 {
                     model.Firstconnre[i] = Convert.ToByte(Convert.ToInt32(firstconnre[i], 16));
                 }
                 readnow = "secondconn";
-                string[] secondconn = agrement.Element("secondconn").Value.ToString().Split(' ');
+                string[] secondconn = agrement.Element("secondconn").Value.Split(' ');
                 model.Secondconn = new byte[secondconn.Length];
                 for (int i = 0; i < secondconn.Length; i++)
                 {
                     model.Secondconn[i] = Convert.ToByte(Convert.ToInt32(secondconn[i], 16));
                 }
                 readnow = "secondconnre";
-                string[] secondconnre = agrement.Element("secondconnre").Value.ToString().Split(' ');
+                string[] secondconnre = agrement.Element("secondconnre").Value.Split(' ');
                 model.Secondconnre = new byte[secondconnre.Length];
                 for (int i = 0; i < secondconnre.Length; i++)
                 {
                     model.Secondconnre[i] = Convert.ToByte(Convert.ToInt32(secondconnre[i], 16));
                 }
                 readnow = "thridconn";
-                string[] thridconn = agrement.Element("thridconn").Value.ToString().Split(' ');
+                string[] thridconn = agrement.Element("thridconn").Value.Split(' ');
                 model.Thridconn = new byte[thridconn.Length];
                 for (int i = 0; i < thridconn.Length; i++)
                 {
                     model.Thridconn[i] = Convert.ToByte(Convert.ToInt32(thridconn[i], 16));
                 }
                 readnow = "thridconnre";
-                string[] thridconnre = agrement.Element("thridconnre").Value.ToString().Split(' ');
+                string[] thridconnre = agrement.Element("thridconnre").Value.Split(' ');
                 model.Thridconnre = new byte[thridconnre.Length];
                 for (int i = 0; i < thridconnre.Length; i++)
                 {
@@ -169,11 +169,10 @@ namespace wfintegrationFramework
                 // startadr is written as two hex bytes, high byte first. For example, "01 80"
                 // gives 1 * 256 + 0x80 = 384. A value without a space throws on index [1], and the
                 // catch reports "startadr".
-                model.Startadr = Convert.ToInt32(channel.Element("startadr").Value.ToString().Split(' ')[0], 16) * 256 + Convert.ToInt32(channel.Element("startadr").Value.ToString().Split(' ')[1], 16);
+                model.Startadr = Convert.ToInt32(channel.Element("startadr").Value.Split(' ')[0], 16) * 256 + Convert.ToInt32(channel.Element("startadr").Value.Split(' ')[1], 16);
                 readnow = "column";
                 XElement column = channel.Element("column");
                 model.ChannelColumnList = new List<ChannelColumnClass>();
-                model.ChannelColumnList.Clear();
                 dgvChannel.Columns.Clear();
                 dgvChannel.Columns.Add("ch", "CH.");
 
@@ -198,7 +197,7 @@ namespace wfintegrationFramework
                     // "nB" means n whole bytes and "nP" means n bits. For example, "4B" gives
                     // ByteLength 4 and "2P" gives BitLength 2. With neither letter, both lengths
                     // keep their previous value.
-                    string length = columnnode.Attribute("length").Value.ToString();
+                    string length = columnnode.Attribute("length").Value;
                     if (length.Split('B').Count() > 1)
                     {
                         ccc.ByteLength = Convert.ToInt32(length.Split('B')[0]);
@@ -209,7 +208,7 @@ namespace wfintegrationFramework
                         ccc.ByteLength = 0;
                         ccc.BitLength = Convert.ToInt32(length.Split('P')[0]);
                     }
-                    string addr = columnnode.Attribute("addr").Value.ToString();
+                    string addr = columnnode.Attribute("addr").Value;
                     // addr is written as "B<byte>P<bit>". For example, "B12P4" gives ByteAddr 12
                     // and BitAddr 4. Both parts are required.
                     ccc.ByteAddr = Convert.ToInt32(addr.Split('P')[0].Split('B')[1]);
@@ -217,7 +216,7 @@ namespace wfintegrationFramework
                     readnow = ccc.Name + " wide";
                     ccc.WideSize = Convert.ToInt32(columnnode.Attribute("wide").Value);
                     readnow = ccc.Name + " type";
-                    ccc.ColumnType = (ColumnType)Enum.Parse(typeof(ColumnType), columnnode.Attribute("type").Value.ToString());
+                    ccc.ColumnType = (ColumnType)Enum.Parse(typeof(ColumnType), columnnode.Attribute("type").Value);
                     if (ccc.ColumnType == ColumnType.items)
                     {
                         ccc.Items = new List<string>();
@@ -299,7 +298,7 @@ namespace wfintegrationFramework
                                 else
                                 {
                                     readnow = "default Column" + model.ChannelColumnList[j].Name;
-                                    chdt.Rows[row][model.ChannelColumnList[j].Name] = defaultnode.Attribute(model.ChannelColumnList[j].Name)?.Value.ToString();
+                                    chdt.Rows[row][model.ChannelColumnList[j].Name] = defaultnode.Attribute(model.ChannelColumnList[j].Name)?.Value;
                                 }
                                 break;
                             case ColumnType.items:
@@ -312,7 +311,7 @@ namespace wfintegrationFramework
                                     readnow = "default Column" + model.ChannelColumnList[j].Name;
                                     // The items default is an index into Items. A missing
                                     // attribute converts to 0, which selects the first item.
-                                    chdt.Rows[row][model.ChannelColumnList[j].Name] = model.ChannelColumnList[j].Items[Convert.ToInt32(defaultnode.Attribute(model.ChannelColumnList[j].Name)?.Value.ToString())];
+                                    chdt.Rows[row][model.ChannelColumnList[j].Name] = model.ChannelColumnList[j].Items[Convert.ToInt32(defaultnode.Attribute(model.ChannelColumnList[j].Name)?.Value)];
                                 }
                                 break;
                             case ColumnType.check:
@@ -323,7 +322,7 @@ namespace wfintegrationFramework
                                 else
                                 {
                                     readnow = "default Column" + model.ChannelColumnList[j].Name;
-                                    chdt.Rows[row][model.ChannelColumnList[j].Name] = defaultnode.Attribute(model.ChannelColumnList[j].Name)?.Value.ToString();
+                                    chdt.Rows[row][model.ChannelColumnList[j].Name] = defaultnode.Attribute(model.ChannelColumnList[j].Name)?.Value;
                                 }
                                 break;
                         }
@@ -335,26 +334,26 @@ namespace wfintegrationFramework
                 model.ParamList = new List<ParamClass>();
                 ParamClass.paramAdr = new byte[2];
                 readnow = "param startadr";
-                ParamClass.paramAdr[0] = Convert.ToByte(Convert.ToInt32(param.Attribute("startadr").Value.ToString().Split(' ')[0],16));
-                ParamClass.paramAdr[1] = Convert.ToByte(Convert.ToInt32(param.Attribute("startadr").Value.ToString().Split(' ')[1],16));
+                ParamClass.paramAdr[0] = Convert.ToByte(Convert.ToInt32(param.Attribute("startadr").Value.Split(' ')[0],16));
+                ParamClass.paramAdr[1] = Convert.ToByte(Convert.ToInt32(param.Attribute("startadr").Value.Split(' ')[1],16));
                 tbgParam.Controls.Clear();
                 foreach (XElement paramnode in param.Elements())
                 {
                     ParamClass pc = new ParamClass();
                     readnow = "param " + paramnode.Name?.ToString() + " type";
-                    pc.Type = (Class.ValueType)Enum.Parse(typeof(Class.ValueType), paramnode.Attribute("type").Value.ToString());
-                    pc.ShowText = paramnode.Value.ToString();
+                    pc.Type = (Class.ValueType)Enum.Parse(typeof(Class.ValueType), paramnode.Attribute("type").Value);
+                    pc.ShowText = paramnode.Value;
                     pc.Name = paramnode.Name.ToString();
                     readnow = "param " + paramnode.Name?.ToString() + " location";                    
                     // location is "x,y". The label is right-aligned so that it ends at x, and the
                     // control starts 14 pixels to the right of x.
                     pc.Point = new Point(Convert.ToInt32(paramnode.Attribute("location")?.Value.Split(',')[0]),Convert.ToInt32(paramnode.Attribute("location").Value.Split(',')[1]));
                     readnow = "param " + paramnode.Name?.ToString() + " adr";
-                    string addr = paramnode.Attribute("addr").Value.ToString();
+                    string addr = paramnode.Attribute("addr").Value;
                     pc.ByteAdr = Convert.ToInt32(addr?.Split('P')[0].Split('B')[1]);
                     pc.BitAdr = Convert.ToInt32(addr?.Split('B')[1].Split('P')[1]);
                     readnow = "param " + paramnode.Name?.ToString() + " length";
-                    string length = paramnode.Attribute("length").Value.ToString();
+                    string length = paramnode.Attribute("length").Value;
                     if (length.Split('B').Count() > 1)
                     {
                         pc.ByteLength = Convert.ToInt32(length.Split('B')[0]);
@@ -366,13 +365,13 @@ namespace wfintegrationFramework
                         pc.BitLength = Convert.ToInt32(length.Split('P')[0]);
                     }
                     readnow = "param " + paramnode.Name?.ToString() + " default";
-                    pc.Default = paramnode.Attribute("default").Value.ToString();
+                    pc.Default = paramnode.Attribute("default").Value;
                     switch (pc.Type)
                     {
                         case Class.ValueType.items:
                             pc.Items = new List<string>();
                             readnow = "param " + paramnode.Name?.ToString() + " items";
-                            pc.Items.AddRange(paramnode.Attribute("items").Value.ToString().Split(','));
+                            pc.Items.AddRange(paramnode.Attribute("items").Value.Split(','));
                             ComboBox comboBox = new ComboBox();
                             Label lb = new Label();
                             lb.Name = pc.Name + "lb";                            
@@ -554,7 +553,7 @@ namespace wfintegrationFramework
                 toolTip1.SetToolTip(btnSetting, settingsToolStripMenuItem.Text);
                 readnow = curxmlnode.Value + "channel";
                 XElement languagechannel = languageXml.Element(curxmlnode.Value).Element("channel");
-                tbgChannel.Text = languagechannel.Value.ToString();
+                tbgChannel.Text = languagechannel.Value;
                 readnow = curxmlnode.Value + "channel channelcol";
                 XElement languagechannelcol = languageXml.Element(curxmlnode.Value).Element("channelcol");
                 if (languagechannelcol != null && languagechannelcol.Elements().Count() > 0)
@@ -579,7 +578,7 @@ namespace wfintegrationFramework
                                         XElement item = languagechannelcol.Element(channelcol.Name?.ToString() + "item");
                                         if(item != null)
                                         {
-                                            string[] itemstrings = item.Value.ToString().Split(',');
+                                            string[] itemstrings = item.Value.Split(',');
                                             DataGridViewComboBoxColumn dgvitemscol = (DataGridViewComboBoxColumn)dgvChannel.Columns[i];
                                             dgvitemscol.Items.Clear();
                                             dgvitemscol.Items.AddRange(itemstrings);
@@ -630,26 +629,25 @@ namespace wfintegrationFramework
                 }
                 readnow = curxmlnode.Value + " param";
                 XElement languageparam = languageXml.Element(curxmlnode.Value).Element("param");
-                tbgParam.Text = languageparam.Value.ToString();
+                tbgParam.Text = languageparam.Value;
                 readnow = curxmlnode.Value + " paramitem";
                 XElement languageparamitem = languageXml.Element(curxmlnode.Value).Element("paramitem");
                 foreach (XElement paramnode in languageparamitem.Elements())
                 {
                     foreach (Control control in tbgParam.Controls)
                     {
-                        foreach (ParamClass paramclass in model.ParamList)
+                        foreach (ParamClass pc in model.ParamList)
                         {
                             // Labels are named Name + "lb" and controls are named Name. This is
                             // how each translation node finds its control.
-                            if(paramclass.Name+"lb" == control.Name || paramclass.Name == control.Name)
+                            if(pc.Name+"lb" == control.Name || pc.Name == control.Name)
                             {
-                                ParamClass pc = paramclass;
                                 if (control is Label)
                                 {
                                     if (control.Name == paramnode.Name.ToString() + "lb")
                                     {
                                         Label lb = (Label)control;
-                                        lb.Text = paramnode.Value.ToString();
+                                        lb.Text = paramnode.Value;
                                         lb.AutoSize = true;
                                         lb.Location = new Point(pc.Point.X - lb.Size.Width, pc.Point.Y + 2);
                                     }
@@ -663,15 +661,15 @@ namespace wfintegrationFramework
                                             ComboBox cmb = (ComboBox)control;
                                             cmb.Items.Clear();
                                             readnow = curxmlnode.Value + " param " + paramnode.Name?.ToString() + " items";
-                                            cmb.Items.AddRange(paramnode.Attribute("items").Value.ToString().Split(','));
+                                            cmb.Items.AddRange(paramnode.Attribute("items").Value.Split(','));
                                             if (paramnode.Attribute("default") != null)
                                             {
-                                                cmb.Text = paramnode.Attribute("default")?.Value.ToString();
+                                                cmb.Text = paramnode.Attribute("default")?.Value;
                                             }
-                                            pc.ShowText = paramnode.Value.ToString();
+                                            pc.ShowText = paramnode.Value;
                                             pc.Items.Clear();
                                             readnow = curxmlnode.Value + " param " + paramnode.Name?.ToString() + " items";
-                                            pc.Items.AddRange(paramnode.Attribute("items").Value.ToString().Split(','));
+                                            pc.Items.AddRange(paramnode.Attribute("items").Value.Split(','));
                                         }
                                         
                                     }
@@ -681,17 +679,17 @@ namespace wfintegrationFramework
                                     if (control.Name == paramnode.Name.ToString())
                                     {
                                         CheckBox chk = (CheckBox)control;
-                                        chk.Text = paramnode.Value.ToString();
+                                        chk.Text = paramnode.Value;
                                         chk.AutoSize = true;
                                         if (paramnode.Attribute("default") != null)
                                         {
                                             // Only the exact lower-case "true" or "false" changes
                                             // the box. Any other default is ignored.
-                                            if (paramnode.Attribute("default")?.Value.ToString() == "true")
+                                            if (paramnode.Attribute("default")?.Value == "true")
                                             {
                                                 chk.Checked = true;
                                             }
-                                            else if (paramnode.Attribute("default")?.Value.ToString() == "false")
+                                            else if (paramnode.Attribute("default")?.Value == "false")
                                             {
                                                 chk.Checked = false;
                                             }
@@ -768,7 +766,7 @@ namespace wfintegrationFramework
             dgvChannel.EndEdit();
             ToolStripMenuItem TSsender = (ToolStripMenuItem)sender;
             // The choice is saved to language.xml so it is used on the next start.
-            languageXml.Element("cur").Value = TSsender.Text.ToString();
+            languageXml.Element("cur").Value = TSsender.Text;
             languageXml.Save(languagePath);
 
             foreach (ToolStripMenuItem item in languageToolStripMenuItem.DropDownItems)
@@ -786,7 +784,7 @@ namespace wfintegrationFramework
             dgvChannel.CellEnter -= dgvChannel_CellEnter;
             dgvChannel.EndEdit();
             ToolStripMenuItem TSsender = (ToolStripMenuItem)sender;
-            modelXml.Element("cur").Value = TSsender.Text.ToString();
+            modelXml.Element("cur").Value = TSsender.Text;
             modelXml.Save(modelPath);
             foreach (ToolStripMenuItem item in modelToolStripMenuItem.DropDownItems)
             {
@@ -1414,7 +1412,7 @@ namespace wfintegrationFramework
 
                 // This is the same 6..96 progress scale as the write path. With 30 rows, row 0
                 // gives 6 and row 29 gives 93.
-                baseBar.Value = Convert.ToInt32((double)(90.0 / ChannelColumnClass.rowcount) * rowcount + 6.0);
+                baseBar.Value = Convert.ToInt32(90.0 / ChannelColumnClass.rowcount * rowcount + 6.0);
 
                 // Every request is 4 bytes: head, address high, address low, page size. The reply
                 // is expected to be Pagesize + 4 bytes long, and the first four bytes come before
@@ -1466,7 +1464,7 @@ namespace wfintegrationFramework
                                 // of the shown value. For example, with ByteLength 4, the bytes 1B
                                 // 92 24 C4 give 462562500, which becomes 462.5625 and is shown as
                                 // "462.56250".
-                                num += (decimal)(readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 4 + i] << 8 * (model.ChannelColumnList[j].ByteLength - i - 1));
+                                num += readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 4 + i] << 8 * (model.ChannelColumnList[j].ByteLength - i - 1);
                             }
                             num /= 1000000;
                             // The j == 2 and j == 3 tests are positional. ChannelColumnList[2]
@@ -1487,7 +1485,7 @@ namespace wfintegrationFramework
                                 // An out-of-range tx empties only the tx cell. isrownull still
                                 // stops decoding of the columns after it in this row.
                                 isrownull = true;
-                                chdt.Rows[rowcount][3] = null;
+                                chdt.Rows[rowcount][j] = null;
                             }
                             else
                             {
@@ -1495,11 +1493,10 @@ namespace wfintegrationFramework
                             }
                             break;
                         case ColumnType.check:
-                            bool check = false;
                             // This tests a single bit. For example, BitAddr 3 tests mask 0x08, and
                             // the result is stored as the strings "true"/"false" to match the
                             // check column.
-                            check = (readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 4] & (0x01 << model.ChannelColumnList[j].BitAddr)) != 0;
+                            bool check = (readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 4] & (0x01 << model.ChannelColumnList[j].BitAddr)) != 0;
                             chdt.Rows[rowcount][model.ChannelColumnList[j].Name] = check ? "true" : "false";
                             break;
                         case ColumnType.ctc:
@@ -1507,7 +1504,7 @@ namespace wfintegrationFramework
                             // up in lower case. The ctctb values in model.xml must match the text
                             // that decToHex produces for each byte. Any code not found is shown as
                             // the first entry of ctcsCodeToText.
-                            string ctc = Class.ConvertHelp.decToHex((int)readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 4]) + " " + Class.ConvertHelp.decToHex((int)readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 5]);
+                            string ctc = ConvertHelp.decToHex(readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 4]) + " " + ConvertHelp.decToHex(readmsg[rowcount][model.ChannelColumnList[j].ByteAddr + 5]);
                             try
                             {
                                 chdt.Rows[rowcount][model.ChannelColumnList[j].Name] = ChannelColumnClass.ctcsCodeToText[ctc.ToLower()];
@@ -1652,8 +1649,8 @@ namespace wfintegrationFramework
                                         // name must be one of the ctctb entries, or the lookup
                                         // throws.
                                         string ctcstr = ChannelColumnClass.ctcsTextToCode[chdt.Rows[row][dtcol.ColumnName].ToString()];
-                                        ctc[0] = Convert.ToByte(Class.ConvertHelp.hexToDec(ctcstr.Split(' ')[0]));
-                                        ctc[1] = Convert.ToByte(Class.ConvertHelp.hexToDec(ctcstr.Split(' ')[1]));
+                                        ctc[0] = Convert.ToByte(ConvertHelp.hexToDec(ctcstr.Split(' ')[0]));
+                                        ctc[1] = Convert.ToByte(ConvertHelp.hexToDec(ctcstr.Split(' ')[1]));
                                         break;
                                     }
                                     // An empty tone cell is written as FF FF.
@@ -1696,7 +1693,6 @@ namespace wfintegrationFramework
                             }
                             break;
                         case ColumnType.check:
-                            bool chk = false;
                             foreach (DataColumn dtcol in chdt.Columns)
                             {
                                 if (dtcol.ColumnName == model.ChannelColumnList[j].Name)
@@ -1707,7 +1703,6 @@ namespace wfintegrationFramework
                                     }
                                     if (chdt.Rows[row][dtcol.ColumnName].ToString().ToLower() == "true")
                                     {
-                                        chk = true;
                                         writemsg[4 + model.ChannelColumnList[j].ByteAddr] |= (byte)(0x01 << model.ChannelColumnList[j].BitAddr);
                                     }
                                     break;
@@ -1721,7 +1716,7 @@ namespace wfintegrationFramework
                 // Channel rows fill the bar from 6 towards 96. For example, with 30 rows, row 15
                 // gives 90 / 30 * 15 + 6 = 51, and the last row gives 93. Parameters then use 98
                 // and completion uses 100.
-                baseBar.Value = Convert.ToInt32((double)(90.0 / ChannelColumnClass.rowcount) * row + 6.0);
+                baseBar.Value = Convert.ToInt32(90.0 / ChannelColumnClass.rowcount * row + 6.0);
 
                 // Each page must be acknowledged with the single byte model.Response before the
                 // next address is sent. A missing acknowledgement aborts the whole write and
@@ -1879,8 +1874,6 @@ namespace wfintegrationFramework
         /// <returns></returns>
         private async Task<bool> readAsync()
         {
-            CancellationTokenSource tokenSource = new CancellationTokenSource();
-
             if (await handShakeAsync() && await modelReadAsync())
             {
                 if (await readChannelAsync())
@@ -1889,7 +1882,6 @@ namespace wfintegrationFramework
                     {
                         //退出对讲模式
                         port.sendbyte(model.Exitconn);
-                        tokenSource.CancelAfter(model.Timeouttime);
                         baseBar.Value = 100;
                         return true;
                     }
@@ -1905,15 +1897,12 @@ namespace wfintegrationFramework
         /// <returns></returns>
         private async Task<bool> writeAsync()
         {
-            CancellationTokenSource tokenSource = new CancellationTokenSource();
-
             if (await handShakeAsync() && await modelWriteAsync())
             {
                 if (await writeChannelAsync())
                 {
                     if (await writeParamAsync())
                     {
-                        tokenSource.CancelAfter(model.Timeouttime);
                         return true;
                     }
                 }
