@@ -56,7 +56,6 @@ namespace wfintegrationFramework
             languageConfig();
             //串口配置
             RefreshCom();
-            modelstring = model.name;
             // The default data file is "<model>.dat" in the working directory. The title shows the
             // model and that path.
             path = Environment.CurrentDirectory + "\\" + modelstring + ".dat";
